@@ -33,10 +33,11 @@ namespace Rendario.Mail
 				}
 			}
 
+			string fileName = SenderConfigurator.GetSettingsFileName();
 			SenderSettings settings;
 			try
 			{
-				settings = SenderConfigurator.LoadSettings(SenderConfigurator.GetSettingsFileName());
+				settings = SenderConfigurator.LoadSettings(fileName);
 			}
 			catch (MailException x)
 			{
@@ -44,7 +45,7 @@ namespace Rendario.Mail
 				return 1;
 			}
 
-			Console.WriteLine(String.Format(@"Settings file: {0}", SenderConfigurator.GetSettingsFileName()));
+			Console.WriteLine(String.Format(@"Settings file: {0}", fileName));
 			Console.WriteLine(String.Format(@"Version: {0}", settings.Version));
 			Console.WriteLine(String.Format(@"Current mail file: {0}", SenderConfigurator.GetCurrentMailFileName()));
 			Console.WriteLine(String.Format(@"Attachments folder: {0}", SenderConfigurator.GetAttachmentFilesFolder()));
