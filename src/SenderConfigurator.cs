@@ -211,13 +211,12 @@ namespace Rendario.Mail
 			// BUILTIN\Users get data, attribute and delete rights plus reading permissions, but no
 			// right to change permissions or take ownership, so they cannot alter who else may use
 			// the file.
-			FileSystemAccessRule rule = new FileSystemAccessRule(usersSID,
+			return new FileSystemAccessRule(usersSID,
 				FileSystemRights.ReadData | FileSystemRights.WriteData | FileSystemRights.AppendData |
 					FileSystemRights.ReadExtendedAttributes | FileSystemRights.WriteExtendedAttributes |
 					FileSystemRights.ReadAttributes | FileSystemRights.WriteAttributes |
 					FileSystemRights.Delete | FileSystemRights.ReadPermissions,
 				AccessControlType.Allow);
-			return rule;
 		}
 	}
 }
